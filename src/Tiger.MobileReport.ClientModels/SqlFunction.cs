@@ -1,0 +1,16 @@
+using System;
+
+namespace Tiger.MobileReport.ClientModels
+{
+    [Serializable]
+    public class SqlFunction
+    {
+        public int version { get; set; }
+
+        public string Content { get; set; }
+
+        public string Name { get; set; }
+
+        public string Remark { get; set; }
+    }
+}
