@@ -178,7 +178,7 @@ namespace Tiger.MobileReport.ClientModels
                         buffer = BitConverter.GetBytes((float)o);
                         break;
                     case SqlDbType.Money:
-                        buffer = GetBytesFromDeciaml((decimal)o);
+                        buffer = GetBytesFromDecimal((decimal)o);
                         break;
                     case SqlDbType.Image:
                         buffer = (byte[])o;
@@ -190,7 +190,7 @@ namespace Tiger.MobileReport.ClientModels
                         buffer = Encoding.UTF8.GetBytes((string)o);
                         break;
                     case SqlDbType.SmallMoney:
-                        buffer = GetBytesFromDeciaml((decimal)o);
+                        buffer = GetBytesFromDecimal((decimal)o);
                         break;
                     case SqlDbType.Char:
                         buffer = Encoding.Default.GetBytes((string)o);
@@ -211,7 +211,7 @@ namespace Tiger.MobileReport.ClientModels
                         buffer = (byte[])o;
                         break;
                     case SqlDbType.Decimal:
-                        buffer = GetBytesFromDeciaml((decimal)o);
+                        buffer = GetBytesFromDecimal((decimal)o);
                         break;
                     case SqlDbType.Timestamp:
                     case SqlDbType.Variant:
@@ -309,7 +309,7 @@ namespace Tiger.MobileReport.ClientModels
             }
         }
 
-        private static byte[] GetBytesFromDeciaml(decimal d)
+        private static byte[] GetBytesFromDecimal(decimal d)
         {
             int[] bits = decimal.GetBits(d);
 
